@@ -9,7 +9,7 @@ namespace 阿里巴巴产品复制店铺搬家完美版
         public Form1()
         {
             this.Text = frmReg.cname;
-            this.FormClosed += delegate { Application.Exit(); };
+            this.FormClosed += delegate { Application.Exit(); Environment.Exit(0); };
         }
     }
 }

@@ -142,7 +142,7 @@ namespace 阿里巴巴产品复制店铺搬家完美版
             }
             else
             {
-                this.Hide();
+                this.Invoke(new MethodInvoker(this.Hide));
                 Application.Run(new Form1());
             }
         }
@@ -154,7 +154,7 @@ namespace 阿里巴巴产品复制店铺搬家完美版
             AllUrls.Add("http://download.csdn.net/detail/exampleuser/8209229");
             try
             {
-                lab_updatemessage.Text = "正在下载数据显示...";
+                this.Invoke(new MethodInvoker(delegate { lab_updatemessage.Text = "正在下载数据显示..."; }));
                 int tCount = Templist.Count;
                 int tAdd = 1;
                 foreach (string tempSoftUrl in Templist)
@@ -171,11 +171,11 @@ namespace 阿里巴巴产品复制店铺搬家完美版
                                 File.Delete(download.getSaveFile());
                             }
                             download.StartThread();
-                            progressBar1.Maximum = (int)download.getFileContentSize();
+                            this.Invoke(new MethodInvoker(delegate { progressBar1.Maximum = (int)download.getFileContentSize(); }));
                             while (!download.getConnectionInputStreamState())
                             {
-                                this.progressBar1.Value = download.getProgressBarValueSize();
-                                lab_updatemessage.Text = "正在下载第" + tAdd.ToString() + "个文件共" + tCount + "个:" + progressBar1.Value + "/" + progressBar1.Maximum;
+                                this.Invoke(new MethodInvoker(delegate { this.progressBar1.Value = download.getProgressBarValueSize(); }));
+                                this.Invoke(new MethodInvoker(delegate { lab_updatemessage.Text = "正在下载第" + tAdd.ToString() + "个文件共" + tCount + "个:" + progressBar1.Value + "/" + progressBar1.Maximum; }));
                             }
                             tAdd++;
                             break;
@@ -215,7 +215,7 @@ namespace 阿里巴巴产品复制店铺搬家完美版
                         
                     }
                 }
-                lab_updatemessage.Text = "更新文件正在拷贝...";
+                this.Invoke(new MethodInvoker(delegate { lab_updatemessage.Text = "更新文件正在拷贝..."; }));
                 try
                 {
                     //1.首先删除自动更新的文件
