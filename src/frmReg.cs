@@ -186,7 +186,7 @@ namespace 阿里巴巴产品复制店铺搬家完美版
                             {
                                 AllUrls.Remove("http://www.update.example/reg/GH008904316.zip");
                             }
-                            else if (swurl.Contains("baidu"))
+                            else if (swurl.Contains("mirror.update.example"))
                             {
                                 AllUrls.Remove("http://mirror.update.example/reg/GH008904316.zip");
                             }
@@ -355,7 +355,7 @@ namespace 阿里巴巴产品复制店铺搬家完美版
         {
             if (logcontrol.InvokeRequired)//等待异步 
             {
-                SetBtnboxValue stb = new SetBtnboxValue(SetTxt);
+                SetBtnboxValue stb = new SetBtnboxValue(SetBtn);
                 IAsyncResult ira = logcontrol.BeginInvoke(stb, new object[] { content, logcontrol });
                 try
                 {
@@ -365,7 +365,7 @@ namespace 阿里巴巴产品复制店铺搬家完美版
             }
             else
             {
-                ((System.Windows.Forms.TextBox)logcontrol).Text = content;
+                logcontrol.Text = content;
             }
         }
 
