@@ -165,7 +165,7 @@ sealed class App : IDisposable
 // The test command's display, seen and worked through xdotool and Xlib.
 static class Screen
 {
-    public static string Splash = "正在检查软件更新，请稍候...";
+    public const string Splash = "正在检查软件更新，请稍候...";
 
     public static string Find(string name)
     {
