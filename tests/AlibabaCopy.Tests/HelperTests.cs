@@ -20,7 +20,7 @@ public class HelperTests
             CookieContainer cookie = new CookieContainer();
             Assert.Equal("<p>阿里巴巴产品复制</p>", frmReg.WebHelper.Gethtml("http://www.update.example/page.htm", Encoding.UTF8, ref cookie, "", "", "", "", 0, 0));
             Assert.Contains("404", frmReg.WebHelper.Gethtml("http://www.update.example/missing.htm", Encoding.UTF8, ref cookie, "", "", "", "", 0, 0));
-            Assert.Equal(3, server.Requests("missing.htm"));
+            Assert.Equal(3, server.Requests("missing.htm", 3));
         }
     }
 

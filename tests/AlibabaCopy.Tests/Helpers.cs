@@ -30,7 +30,7 @@ static class Places
 
     public static string Run(string file, string arguments)
     {
-        ProcessStartInfo info = new ProcessStartInfo(file, arguments) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
+        ProcessStartInfo info = new ProcessStartInfo(file, arguments) { UseShellExecute = false, RedirectStandardOutput = true };
         using (Process process = Process.Start(info))
         {
             string output = process.StandardOutput.ReadToEnd();
@@ -92,16 +92,15 @@ sealed class UpdateServer : IDisposable
             + frmReg.WebHelper.EncryptStr(frmReg.ename + "|" + version + "|" + string.Join("|", files), key) + "</最新代码>");
     }
 
-    public int Requests(string text)
+    // How many logged requests name text, once at least atLeast have come or 5 s have passed.
+    public int Requests(string text, int atLeast)
     {
-        for (int wait = 0; wait < 50; wait++, Thread.Sleep(100))
+        int count = 0;
+        for (int wait = 0; wait < 50 && count < atLeast; wait++, Thread.Sleep(100))
         {
-            lock (log)
-            {
-                if (log.FindAll(line => line != null && line.Contains(text)).Count >= 3) break;
-            }
+            lock (log) count = log.FindAll(line => line != null && line.Contains(text)).Count;
         }
-        lock (log) return log.FindAll(line => line != null && line.Contains(text)).Count;
+        return count;
     }
 
     public void Pause(bool pause)
